@@ -24,10 +24,10 @@ public static class Scene
     {
         Engine.Reset();
         GameObject fireball = Prefab("Fireball");
-        GameObject magicPosition = new GameObject("MagicPosition");
-        magicPosition.transform.position = new Vector3(0, -0.5f, 1.5f);
+        GameObject magicPosition = new("MagicPosition");
+        magicPosition.transform.position = new(0, -0.5f, 1.5f);
 
-        GameObject camera = new GameObject("Main Camera");
+        GameObject camera = new("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         SpeachDectation dictation = camera.AddComponent<SpeachDectation>();
@@ -38,20 +38,20 @@ public static class Scene
         listen.flameBall = fireball;
         listen.magicPosition = magicPosition;
 
-        GameObject label = new GameObject("Label");
+        GameObject label = new("Label");
         label.transform.parent = camera.transform;
-        label.transform.localPosition = new Vector3(0, 0, 3);
+        label.transform.localPosition = new(0, 0, 3);
         Set(dictation, "result", label.AddComponent<Text>());
         label.AddComponent<SetTextPosition>();
 
-        GameObject sign = new GameObject("Sign");
-        sign.transform.position = new Vector3(1, 0, 4);
+        GameObject sign = new("Sign");
+        sign.transform.position = new(1, 0, 4);
         sign.AddComponent<Text>().text = "Magick";
         sign.AddComponent<BillBoard>();
 
         // Walls 2 away on x, 1.5 on y and 5 on z.
-        GameObject room = new GameObject("Room");
-        room.transform.localScale = new Vector3(4, 3, 10);
+        GameObject room = new("Room");
+        room.transform.localScale = new(4, 3, 10);
         room.AddComponent<MeshFilter>().mesh = Box();
         room.AddComponent<MeshCollider>();
         room.AddComponent<ReverseNormals>();
@@ -81,7 +81,7 @@ public static class Scene
     static Vector3 Numbers(string text)
     {
         float[] n = Array.ConvertAll((text + " 0 0").Split(' '), s => float.Parse(s, CultureInfo.InvariantCulture));
-        return new Vector3(n[0], n[1], n[2]);
+        return new(n[0], n[1], n[2]);
     }
 
     static void Set(object script, string field, object value)
@@ -91,7 +91,7 @@ public static class Scene
 
     static GameObject Prefab(string name)
     {
-        GameObject prefab = new GameObject(name, false);
+        GameObject prefab = new(name, false);
         prefab.AddComponent<Rigidbody>();
         prefab.AddComponent<ShotFlame>();
         prefab.AddComponent<randomParticleRotation>().y = true;
@@ -101,9 +101,9 @@ public static class Scene
     // As Unity's cube: 1 wide, normals facing out, triangles clockwise seen from outside.
     static Mesh Box()
     {
-        Vector3[] axes = { new Vector3(1, 0, 0), new Vector3(0, 1, 0), new Vector3(0, 0, 1) };
-        List<Vector3> vertices = new List<Vector3>(), normals = new List<Vector3>();
-        List<int> triangles = new List<int>();
+        Vector3[] axes = { new(1, 0, 0), new(0, 1, 0), new(0, 0, 1) };
+        List<Vector3> vertices = new(), normals = new();
+        List<int> triangles = new();
         for (int i = 0; i < 6; i++)
         {
             float side = i < 3 ? 1 : -1;
@@ -115,7 +115,7 @@ public static class Scene
                 normals.Add(normal);
             }
         }
-        Mesh mesh = new Mesh { vertices = vertices.ToArray(), normals = normals.ToArray() };
+        Mesh mesh = new() { vertices = vertices.ToArray(), normals = normals.ToArray() };
         mesh.SetTriangles(triangles.ToArray(), 0);
         return mesh;
     }

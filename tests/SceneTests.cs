@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine's state is static.
@@ -7,26 +8,16 @@ using Xunit;
 
 public class SceneTests
 {
-    public SceneTests()
-    {
-        Scene.Build();
-    }
-
-    static void Near(Vector3 expected, Vector3 actual)
-    {
-        Assert.True(Vector3.Distance(expected, actual) < 0.01f, $"expected {expected}, got {actual}");
-    }
-
-    static List<GameObject> All(string name)
-    {
-        return Engine.objects.FindAll(o => o.name == name);
-    }
+    static SceneTests() => MagickService.Start();
+    public SceneTests() => Scene.Build();
+    static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f);
+    static List<GameObject> Fireballs() => Engine.objects.FindAll(o => o.name == "Fireball(Clone)");
 
     [Fact]
     public void SignCopiesTheCameraRotation()
     {
         Scene.Run("turn 10 90 0");
-        Near(new Vector3(10, 90, 0), Scene.Find("Sign").transform.rotation.eulerAngles);
+        Near(new(10, 90, 0), Scene.Find("Sign").transform.rotation.eulerAngles);
     }
 
     [Fact]
@@ -59,10 +50,10 @@ public class SceneTests
         Scene.Run("key Space");
         foreach (string line in new[] { "hand 0 0 0.8", "wait 1", "hand 0 0 1", "wait 1", "hand 0 0 1.2" })
             Scene.Run(line);
-        List<GameObject> fireballs = All("Fireball(Clone)");
+        List<GameObject> fireballs = Fireballs();
         Assert.Equal(2, fireballs.Count);
-        Near(new Vector3(0, 0, 0.3f), fireballs[0].transform.position);
-        Near(new Vector3(0, 0, 0.6f), fireballs[1].transform.position);
+        Near(new(0, 0, 0.3f), fireballs[0].transform.position);
+        Near(new(0, 0, 0.6f), fireballs[1].transform.position);
     }
 
     [Fact]
@@ -70,8 +61,47 @@ public class SceneTests
     {
         Scene.Run("key Space");
         Scene.Run("key Space");
-        Vector3 first = All("Fireball(Clone)")[0].transform.localEulerAngles, second = All("Fireball(Clone)")[1].transform.localEulerAngles;
-        Near(new Vector3(0, first.y, 0), first);
+        Vector3 first = Fireballs()[0].transform.localEulerAngles, second = Fireballs()[1].transform.localEulerAngles;
+        Near(new(0, first.y, 0), first);
         Assert.NotEqual(first.y, second.y);
+    }
+
+    [Fact]
+    public void SpokenPhrasesCastTheirSpells()
+    {
+        Scene.Run("wait 0");
+        Scene.Run("say 炎を撃て");
+        GameObject flame = Scene.Find("Flame(Clone)");
+        Near(new(0, 0, 3), flame.transform.position);
+        Assert.Equal("炎を撃て", Scene.Find("Label").GetComponent<Text>().text);
+        Scene.Run("say 雷 爆発");
+        GameObject thunder = Scene.Find("Thunder(Clone)");
+        Scene.Run("wait 1");
+        Assert.True(flame.transform.position.z > 10);
+        Assert.True(thunder.transform.localScale.x > 1.5f);
+        Scene.Run("wait 4.1");
+        Assert.DoesNotContain(flame, Engine.objects);
+        Assert.DoesNotContain(thunder, Engine.objects);
+    }
+
+    [Fact]
+    public void PhraseWithoutSpellWordCastsNothing()
+    {
+        Scene.Run("wait 0");
+        int count = Engine.objects.Count;
+        Scene.Run("say こんにちは");
+        Assert.Equal("こんにちは", Scene.Find("Label").GetComponent<Text>().text);
+        Assert.Equal(count, Engine.objects.Count);
+    }
+
+    [Fact]
+    public void DictationStopsAfterSilenceUntilL()
+    {
+        Scene.Run("wait 21");
+        Scene.Run("say 炎");
+        Assert.Null(Scene.Find("Flame(Clone)"));
+        Scene.Run("key L");
+        Scene.Run("say 炎");
+        Assert.NotNull(Scene.Find("Flame(Clone)"));
     }
 }

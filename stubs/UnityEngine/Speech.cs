@@ -20,7 +20,7 @@ public class KeywordRecognizer
 
     public KeywordRecognizer(string[] keywords)
     {
-        if (keywords == null || keywords.Length == 0)
+        if (keywords.Length == 0)
             throw new ArgumentException("At least one keyword is needed.", nameof(keywords));
         this.keywords = keywords;
     }
@@ -43,7 +43,6 @@ public class DictationRecognizer
     public void Start()
     {
         lastHeard = Time.time;
-        Stop();
         Engine.heard += Hear;
     }
 

@@ -10,9 +10,10 @@ namespace UnityEngine;
 
 public static class Engine
 {
-    public static readonly List<GameObject> objects = new List<GameObject>();
-    static readonly List<IEnumerator> routines = new List<IEnumerator>();
-    internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+    internal const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+    public static readonly List<GameObject> objects = new();
+    static readonly List<IEnumerator> routines = new();
+    internal static readonly HashSet<KeyCode> keys = new();
     internal static event Action<string> heard;
 
     public static void Reset()
@@ -63,7 +64,7 @@ public static class Engine
 
     internal static object Call(MonoBehaviour b, string method, params object[] args)
     {
-        return b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(b, args);
+        return b.GetType().GetMethod(method, Engine.Members)?.Invoke(b, args);
     }
 
     internal static void StartCoroutine(IEnumerator routine)
@@ -77,23 +78,19 @@ public class Object
 {
     public string name;
 
-    public static GameObject Instantiate(GameObject original)
-    {
-        return Instantiate(original, original.transform.position, original.transform.rotation);
-    }
+    public static GameObject Instantiate(GameObject original) => Instantiate(original, original.transform.position, original.transform.rotation);
 
     // Copies public and [SerializeField] fields, as Unity does, then wakes the clone.
     public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
     {
-        GameObject clone = new GameObject(original.name + "(Clone)");
-        clone.tag = original.tag;
+        GameObject clone = new(original.name + "(Clone)");
         clone.transform.position = position;
         clone.transform.rotation = rotation;
         clone.transform.localScale = original.transform.localScale;
         foreach (Component c in original.components.Where(c => !(c is Transform)))
         {
             Component copy = clone.AddComponent(c.GetType());
-            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            foreach (FieldInfo f in c.GetType().GetFields(Engine.Members))
                 if (f.IsPublic || f.IsDefined(typeof(SerializeField)))
                     f.SetValue(copy, f.GetValue(c));
         }
@@ -112,7 +109,7 @@ public class GameObject : Object
 {
     public string tag = "Untagged";
     public readonly Transform transform;
-    internal readonly List<Component> components = new List<Component>();
+    internal readonly List<Component> components = new();
     internal float destroyAt = float.PositiveInfinity;
 
     // A prefab is kept out of the scene and never updated.
@@ -165,7 +162,7 @@ public class Transform : Component
     public Transform parent;
     public Vector3 localPosition;
     public Quaternion localRotation = Quaternion.identity;
-    public Vector3 localScale = new Vector3(1, 1, 1);
+    public Vector3 localScale = new(1, 1, 1);
 
     public Vector3 position
     {
@@ -199,10 +196,10 @@ public struct Vector3
         this.z = z;
     }
 
-    public static Vector3 forward => new Vector3(0, 0, 1);
+    public static Vector3 forward => new(0, 0, 1);
     public static float Distance(Vector3 a, Vector3 b) => N.Vector3.Distance(a, b);
-    public static implicit operator N.Vector3(Vector3 v) => new N.Vector3(v.x, v.y, v.z);
-    public static implicit operator Vector3(N.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
+    public static implicit operator N.Vector3(Vector3 v) => new(v.x, v.y, v.z);
+    public static implicit operator Vector3(N.Vector3 v) => new(v.X, v.Y, v.Z);
     public static Vector3 operator +(Vector3 a, Vector3 b) => (N.Vector3)a + (N.Vector3)b;
     public static Vector3 operator -(Vector3 a, Vector3 b) => (N.Vector3)a - (N.Vector3)b;
     public static Vector3 operator -(Vector3 a) => -(N.Vector3)a;
@@ -220,15 +217,15 @@ public struct Quaternion
         this.q = q;
     }
 
-    public static Quaternion identity => new Quaternion(N.Quaternion.Identity);
-    public static Quaternion Inverse(Quaternion rotation) => new Quaternion(N.Quaternion.Inverse(rotation.q));
-    public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(a.q * b.q);
+    public static Quaternion identity => new(N.Quaternion.Identity);
+    public static Quaternion Inverse(Quaternion rotation) => new(N.Quaternion.Inverse(rotation.q));
+    public static Quaternion operator *(Quaternion a, Quaternion b) => new(a.q * b.q);
     public static Vector3 operator *(Quaternion rotation, Vector3 point) => N.Vector3.Transform(point, rotation.q);
 
     // Unity's order: about z, then x, then y.
     public static Quaternion Euler(float x, float y, float z)
     {
-        return new Quaternion(N.Quaternion.CreateFromYawPitchRoll(y * MathF.PI / 180, x * MathF.PI / 180, z * MathF.PI / 180));
+        return new(N.Quaternion.CreateFromYawPitchRoll(y * MathF.PI / 180, x * MathF.PI / 180, z * MathF.PI / 180));
     }
 
     public Vector3 eulerAngles
@@ -236,10 +233,10 @@ public struct Quaternion
         get
         {
             float x = q.X, y = q.Y, z = q.Z, w = q.W;
-            N.Vector3 radians = new N.Vector3(MathF.Asin(Math.Clamp(2 * (w * x - y * z), -1, 1)),
+            N.Vector3 radians = new(MathF.Asin(Math.Clamp(2 * (w * x - y * z), -1, 1)),
                 MathF.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y)), MathF.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z)));
             N.Vector3 degrees = radians * 180 / MathF.PI + new N.Vector3(360);
-            return new Vector3(degrees.X % 360, degrees.Y % 360, degrees.Z % 360);
+            return new(degrees.X % 360, degrees.Y % 360, degrees.Z % 360);
         }
     }
 }
@@ -306,7 +303,7 @@ public static class Physics
     // The nearest hit on the front faces (clockwise seen from the front) of every MeshCollider.
     public static bool Raycast(Ray ray, out RaycastHit hitInfo)
     {
-        hitInfo = new RaycastHit { distance = float.PositiveInfinity };
+        hitInfo = new() { distance = float.PositiveInfinity };
         foreach (GameObject o in Engine.objects)
         {
             Mesh mesh = o.GetComponent<MeshCollider>()?.sharedMesh;
