@@ -32,6 +32,7 @@ public class ListenSpeech : MonoBehaviour
         // startup.
         m_Recognizer = new KeywordRecognizer(m_Keywords);
         m_Recognizer.OnPhraseRecognized += OnPhraseRecognized;
+        m_Recognizer.OnPhraseRecognized += KeywordRecognizer_OnPhraseRecognized;
         m_Recognizer.Start();
         
     }
@@ -43,10 +44,6 @@ public class ListenSpeech : MonoBehaviour
        
     }
 
-    /// <summary>
-    /// Not subscribed to the recognizer, so this spawn never runs; only OnPhraseRecognized below
-    /// receives phrases.
-    /// </summary>
     private void KeywordRecognizer_OnPhraseRecognized(PhraseRecognizedEventArgs args)
     {
         if (args.text == "もえろ")

@@ -1,9 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The engine's state is static.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class SceneTests
@@ -103,5 +104,19 @@ public class SceneTests
         Scene.Run("key L");
         Scene.Run("say 炎");
         Assert.NotNull(Scene.Find("Flame(Clone)"));
+    }
+
+    [Fact]
+    public void ListenSpeechCastsMoeroAndLogsItsKeywords()
+    {
+        StringWriter log = new();
+        Console.SetOut(log);
+        foreach (string line in new[] { "wait 0", "say もえろ", "say ひかれ", "say こんにちは" })
+            Scene.Run(line);
+        string[] lines = log.ToString().Split(Environment.NewLine);
+        Assert.Contains("もえろ", lines);
+        Assert.Contains("ひかれ", lines);
+        Assert.DoesNotContain("こんにちは", lines);
+        Near(Scene.Find("MagicPosition").transform.position, Assert.Single(Fireballs()).transform.position);
     }
 }

@@ -24,7 +24,7 @@ public class UnityWebRequest
     public static UnityWebRequest Get(string url) => new UnityWebRequest(HttpMethod.Get, url);
     public static UnityWebRequest Post(string url, WWWForm form) => new UnityWebRequest(HttpMethod.Post, url);
 
-    // A content header such as Content-Type is dropped from a request with no body.
+    // Content-Type is dropped from a GET, which has no body.
     public void SetRequestHeader(string name, string value) => request.Headers.TryAddWithoutValidation(name, value);
 
     public UnityWebRequest SendWebRequest()

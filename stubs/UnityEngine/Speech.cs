@@ -1,4 +1,4 @@
-// Stand-in for Unity's Windows speech recognition: the phrases come from the host's microphone, Engine.Hear.
+// Stand-in for Unity's Windows speech recognition; the host's microphone is Engine.Hear.
 using System;
 
 namespace UnityEngine.Windows.Speech;

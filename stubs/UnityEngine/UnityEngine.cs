@@ -269,7 +269,7 @@ public class Mesh : Object
 
     public int subMeshCount => triangles.Length;
     public int[] GetTriangles(int submesh) => (int[])triangles[submesh].Clone();
-    public void SetTriangles(int[] triangles, int submesh) => this.triangles[submesh] = (int[])triangles.Clone();
+    public void SetTriangles(int[] triangles, int submesh) => this.triangles[submesh] = triangles;
 }
 
 public class MeshFilter : Component
@@ -337,7 +337,6 @@ public enum KeyCode
     L
 }
 
-// A key is down in the frame for which the host presses it.
 public static class Input
 {
     public static bool GetKey(KeyCode key) => Engine.keys.Contains(key);
