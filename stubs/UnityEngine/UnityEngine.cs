@@ -40,8 +40,8 @@ public static class Engine
             b.started = true;
             Call(b, "Start");
         }
-        foreach (GameObject o in scene.Where(o => o.GetComponent<Rigidbody>() != null))
-            o.transform.position += o.GetComponent<Rigidbody>().velocity * Time.deltaTime;
+        foreach (Rigidbody body in scene.Select(o => o.GetComponent<Rigidbody>()).Where(body => body != null))
+            body.transform.position += body.velocity * Time.deltaTime;
         foreach (MonoBehaviour b in behaviours)
             Call(b, "Update");
         foreach (IEnumerator routine in routines.ToArray())
