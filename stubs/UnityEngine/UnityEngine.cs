@@ -320,9 +320,11 @@ public static class Physics
                     N.Vector3 a = world[triangles[i]], e1 = world[triangles[i + 1]] - a, e2 = world[triangles[i + 2]] - a;
                     N.Vector3 p = N.Vector3.Cross(direction, e2), s = origin - a, q = N.Vector3.Cross(s, e1);
                     // det is zero or less when the ray is parallel or meets the face from behind.
-                    float det = N.Vector3.Dot(e1, p), u = N.Vector3.Dot(s, p) / det, v = N.Vector3.Dot(direction, q) / det;
-                    float distance = N.Vector3.Dot(e2, q) / det;
-                    if (det > 1e-6f && u >= 0 && v >= 0 && u + v <= 1 && distance > 0 && distance < hitInfo.distance)
+                    float det = N.Vector3.Dot(e1, p);
+                    if (det <= 1e-6f)
+                        continue;
+                    float u = N.Vector3.Dot(s, p) / det, v = N.Vector3.Dot(direction, q) / det, distance = N.Vector3.Dot(e2, q) / det;
+                    if (u >= 0 && v >= 0 && u + v <= 1 && distance > 0 && distance < hitInfo.distance)
                         hitInfo.distance = distance;
                 }
             }
@@ -340,7 +342,7 @@ public enum KeyCode
 public static class Input
 {
     public static bool GetKey(KeyCode key) => Engine.keys.Contains(key);
-    public static bool GetKeyDown(KeyCode key) => Engine.keys.Contains(key);
+    public static bool GetKeyDown(KeyCode key) => GetKey(key);
 }
 
 public static class Time
