@@ -44,6 +44,11 @@ public class ListenSpeech : MonoBehaviour
        
     }
 
+    void OnDestroy()
+    {
+        m_Recognizer.Dispose();
+    }
+
     private void KeywordRecognizer_OnPhraseRecognized(PhraseRecognizedEventArgs args)
     {
         if (args.text == "もえろ")

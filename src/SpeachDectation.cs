@@ -44,8 +44,7 @@ public class SpeachDectation : MonoBehaviour
             
             Debug.LogFormat("Dictation result: {0}", text);
             result.text = text;
-            // Text is added to the URL as is, without escaping.
-            string caribhyon =url + text;
+            string caribhyon =url + Uri.EscapeDataString(text);
             // Started by name so the coroutine can take the URL as its single argument.
             StartCoroutine("OnGet",caribhyon);
             ;
@@ -62,13 +61,16 @@ public class SpeachDectation : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Input.GetKey(KeyCode.L))
+        if (Input.GetKeyDown(KeyCode.L))
         {
-            // Holding L restarts dictation on every frame the key is down, not only once.
             m_DictationRecognizer.Stop();
             m_DictationRecognizer.Start();
             
         }
+    }
+    void OnDestroy()
+    {
+        m_DictationRecognizer.Dispose();
     }
     IEnumerator OnPost(string url)
     {
@@ -90,10 +92,10 @@ public class SpeachDectation : MonoBehaviour
     }
     IEnumerator OnGet(string url)
     {
-        var webRequest = UnityWebRequest.Get(url);
+        using var webRequest = UnityWebRequest.Get(url);
         webRequest.SetRequestHeader("Content-Type", "application/json");
         yield return webRequest.SendWebRequest();
-        if (webRequest.isNetworkError)
+        if (webRequest.isNetworkError || webRequest.isHttpError)
         {
             Debug.Log(webRequest.error);
         }

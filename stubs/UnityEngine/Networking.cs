@@ -8,12 +8,12 @@ public class DownloadHandlerBuffer
     public string text;
 }
 
-public class UnityWebRequest
+public class UnityWebRequest : System.IDisposable
 {
     static readonly HttpClient client = new HttpClient();
     readonly HttpRequestMessage request;
     public DownloadHandlerBuffer downloadHandler = new DownloadHandlerBuffer();
-    public bool isNetworkError;
+    public bool isNetworkError, isHttpError;
     public string error;
 
     UnityWebRequest(HttpMethod method, string url)
@@ -24,14 +24,16 @@ public class UnityWebRequest
     public static UnityWebRequest Get(string url) => new UnityWebRequest(HttpMethod.Get, url);
     public static UnityWebRequest Post(string url, WWWForm form) => new UnityWebRequest(HttpMethod.Post, url);
 
-    // Content-Type is dropped from a GET, which has no body.
     public void SetRequestHeader(string name, string value) => request.Headers.TryAddWithoutValidation(name, value);
 
     public UnityWebRequest SendWebRequest()
     {
         try
         {
-            downloadHandler.text = client.Send(request).Content.ReadAsStringAsync().Result;
+            HttpResponseMessage response = client.Send(request);
+            isHttpError = !response.IsSuccessStatusCode;
+            error = isHttpError ? response.ReasonPhrase : null;
+            downloadHandler.text = response.Content.ReadAsStringAsync().Result;
         }
         catch (HttpRequestException e)
         {
@@ -40,4 +42,6 @@ public class UnityWebRequest
         }
         return this;
     }
+
+    public void Dispose() => request.Dispose();
 }

@@ -13,19 +13,12 @@ public enum ConfidenceLevel
     High
 }
 
-public class KeywordRecognizer
+public class KeywordRecognizer(string[] keywords)
 {
-    readonly string[] keywords;
     public event Action<PhraseRecognizedEventArgs> OnPhraseRecognized;
 
-    public KeywordRecognizer(string[] keywords)
-    {
-        if (keywords.Length == 0)
-            throw new ArgumentException("At least one keyword is needed.", nameof(keywords));
-        this.keywords = keywords;
-    }
-
     public void Start() => Engine.heard += Hear;
+    public void Dispose() => Engine.heard -= Hear;
 
     void Hear(string phrase)
     {
@@ -47,6 +40,7 @@ public class DictationRecognizer
     }
 
     public void Stop() => Engine.heard -= Hear;
+    public void Dispose() => Stop();
 
     void Hear(string phrase)
     {

@@ -16,17 +16,18 @@ public static class Engine
     internal static readonly HashSet<KeyCode> keys = new();
     internal static event Action<string> heard;
 
+    // Unloads the scene: each awake script gets OnDestroy.
     public static void Reset()
     {
+        foreach (MonoBehaviour b in objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.awake))
+            Call(b, "OnDestroy");
         objects.Clear();
         routines.Clear();
-        heard = null;
         Time.time = 0;
     }
 
     public static void Press(KeyCode key) => keys.Add(key);
 
-    // The host's microphone: the phrase goes to every started recognizer.
     public static void Hear(string phrase) => heard?.Invoke(phrase);
 
     public static void Frame()
@@ -319,7 +320,6 @@ public static class Physics
                 {
                     N.Vector3 a = world[triangles[i]], e1 = world[triangles[i + 1]] - a, e2 = world[triangles[i + 2]] - a;
                     N.Vector3 p = N.Vector3.Cross(direction, e2), s = origin - a, q = N.Vector3.Cross(s, e1);
-                    // det is zero or less when the ray is parallel or meets the face from behind.
                     float det = N.Vector3.Dot(e1, p);
                     if (det <= 1e-6f)
                         continue;
@@ -341,8 +341,7 @@ public enum KeyCode
 
 public static class Input
 {
-    public static bool GetKey(KeyCode key) => Engine.keys.Contains(key);
-    public static bool GetKeyDown(KeyCode key) => GetKey(key);
+    public static bool GetKeyDown(KeyCode key) => Engine.keys.Contains(key);
 }
 
 public static class Time
