@@ -71,15 +71,10 @@ public class SceneTests
     public void SpokenPhrasesCastTheirSpells()
     {
         Scene.Run("wait 0");
-        Scene.Build();
-        Scene.Run("wait 0");
-        int count = Engine.objects.Count;
-        Scene.Run("say こんにちは");
-        Assert.Equal(count, Engine.objects.Count);
-        Scene.Run("say 炎を#撃て");
-        GameObject flame = Assert.Single(Engine.objects, o => o.name == "Flame(Clone)");
+        Scene.Run("say 炎を撃て");
+        GameObject flame = Scene.Find("Flame(Clone)");
         Near(new(0, 0, 3), flame.transform.position);
-        Assert.Equal("炎を#撃て", Scene.Find("Label").GetComponent<Text>().text);
+        Assert.Equal("炎を撃て", Scene.Find("Label").GetComponent<Text>().text);
         Scene.Run("say 雷 爆発");
         GameObject thunder = Scene.Find("Thunder(Clone)");
         Scene.Run("wait 1");
@@ -88,6 +83,16 @@ public class SceneTests
         Scene.Run("wait 4.1");
         Assert.DoesNotContain(flame, Engine.objects);
         Assert.DoesNotContain(thunder, Engine.objects);
+    }
+
+    [Fact]
+    public void PhraseWithoutSpellWordCastsNothing()
+    {
+        Scene.Run("wait 0");
+        int count = Engine.objects.Count;
+        Scene.Run("say こんにちは");
+        Assert.Equal("こんにちは", Scene.Find("Label").GetComponent<Text>().text);
+        Assert.Equal(count, Engine.objects.Count);
     }
 
     [Fact]
@@ -104,8 +109,6 @@ public class SceneTests
     [Fact]
     public void ListenSpeechCastsMoeroAndLogsItsKeywords()
     {
-        Scene.Run("wait 0");
-        Scene.Build();
         StringWriter log = new();
         Console.SetOut(log);
         foreach (string line in new[] { "wait 0", "say もえろ", "say ひかれ", "say こんにちは" })

@@ -113,7 +113,6 @@ public class GameObject : Object
     internal readonly List<Component> components = new();
     internal float destroyAt = float.PositiveInfinity;
 
-    // A prefab is kept out of the scene and never updated.
     public GameObject(string name, bool inScene = true)
     {
         this.name = name;
