@@ -12,6 +12,7 @@ public static class Scene
     static void Main()
     {
         Build();
+        Engine.Frame();
         for (string line; (line = Console.ReadLine()) != null;)
         {
             Run(line);
