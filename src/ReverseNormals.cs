@@ -8,7 +8,7 @@ public class ReverseNormals : MonoBehaviour
 {
     void Start()
     {
-        MeshFilter filter = GetComponent(typeof(MeshFilter)) as MeshFilter;
+        MeshFilter filter = GetComponent<MeshFilter>();
         if (filter != null)
         {
             // filter.mesh gives this object its own mesh copy, so the shared asset is not changed.

@@ -143,7 +143,6 @@ public class Component : Object
     public GameObject gameObject { get; internal set; }
     public Transform transform => gameObject.transform;
     public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
-    public Component GetComponent(Type type) => gameObject.GetComponent(type);
 }
 
 public class MonoBehaviour : Component
