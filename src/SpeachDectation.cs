@@ -167,7 +167,7 @@ public class SpeachDectation : MonoBehaviour
             o = Instantiate(Thunder, this.transform.position + (this.transform.forward * 3), this.transform.rotation);
         }
         // Every spawned spell is removed after 5 seconds, even when shot.
-        Destroy(o.gameObject, 5);
+        Destroy(o, 5);
         return o;
     }
    

@@ -121,8 +121,6 @@ public class GameObject : Object
             Engine.objects.Add(this);
     }
 
-    public GameObject gameObject => this;
-
     public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
     internal Component AddComponent(Type type)
