@@ -44,10 +44,8 @@ public class SpeachDectation : MonoBehaviour
             
             Debug.LogFormat("Dictation result: {0}", text);
             result.text = text;
-            string caribhyon =url + Uri.EscapeDataString(text);
             // Started by name so the coroutine can take the URL as its single argument.
-            StartCoroutine("OnGet",caribhyon);
-            ;
+            StartCoroutine("OnGet", url + Uri.EscapeDataString(text));
         };
 
         m_DictationRecognizer.DictationError += (error, hresult) =>
