@@ -3,9 +3,9 @@ using UnityEngine;
 public class ShotFlame : MonoBehaviour
 {
     Rigidbody  physics;
-    float originalScale = 1;
+    float currentScale = 1;
     GameObject mainCamera;
-    bool  ExplodeIs;
+    bool  isExploding;
     public void Awake()
     {
         physics = GetComponent<Rigidbody>();
@@ -20,16 +20,16 @@ public class ShotFlame : MonoBehaviour
     }
     public void Explode()
     {
-        ExplodeIs = true;
+        isExploding = true;
     }
     void Update()
     {
-        if (ExplodeIs == true)
+        if (isExploding == true)
         {
             // Grows 2% per frame, so speed depends on frame rate: about 1.8 times larger after 30
             // frames, with no upper limit.
-            originalScale *= 1.02f;
-            this.transform.localScale = new Vector3(originalScale, originalScale, originalScale);
+            currentScale *= 1.02f;
+            this.transform.localScale = new Vector3(currentScale, currentScale, currentScale);
         }
     }
 }
