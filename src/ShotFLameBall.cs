@@ -8,45 +8,45 @@ public class ShotFLameBall : MonoBehaviour
 {
     float handMoveDistance;
     float timeElapsed;
-    Vector3 nowPosition = new Vector3(0, 0, 0);
+    Vector3 referencePosition = new Vector3(0, 0, 0);
     public float timeOut = 1;
     public GameObject flameBall;
     // Start is called before the first frame update
     void Start()
     {
-        nowPosition = transform.position;
+        referencePosition = transform.position;
     }
 
     // Update is called once per frame
     void Update()
     {
         Vector3 handPosition = transform.position;
-        handMoveDistance = Vector3.Distance(nowPosition, handPosition);
+        handMoveDistance = Vector3.Distance(referencePosition, handPosition);
         // Distance is measured from the reference point, not the last frame, so slow movement also
         // counts if it adds up within timeOut.
         if (handMoveDistance > 0.5)
         {
-            ShotFLame(handPosition, nowPosition);
-            nowPosition = transform.position;
+            ShotFLame(handPosition, referencePosition);
+            referencePosition = transform.position;
         }
         timeElapsed += Time.deltaTime;
         if (timeElapsed >= timeOut) {
             // Resets the reference so slow drift over several seconds is not taken as a throw.
-            nowPosition = transform.position;
+            referencePosition = transform.position;
             timeElapsed = 0;
         }
         
         if (Input.GetKeyDown(KeyCode.Space)){
-            ShotFLame(handPosition, nowPosition);
+            ShotFLame(handPosition, referencePosition);
 
         }
 
     }
-    void ShotFLame(Vector3 handPosition,Vector3 nowPosition) {
+    void ShotFLame(Vector3 handPosition,Vector3 referencePosition) {
         GameObject flame = Instantiate(flameBall);
 
         // Spawns midway along the swing: from (0,0,0) to (0,0,0.6) gives (0,0,0.3).
-        flame.transform.position = (handPosition + nowPosition) / 2;
+        flame.transform.position = (handPosition + referencePosition) / 2;
     }
     
 }
