@@ -8,7 +8,7 @@ public class ShotFLameBall : MonoBehaviour
 {
     float handMoveDistance;
     float timeElapsed;
-    Vector3 referencePosition = new Vector3(0, 0, 0);
+    Vector3 referencePosition = Vector3.zero;
     public float timeOut = 1;
     public GameObject flameBall;
     // Start is called before the first frame update

@@ -193,6 +193,7 @@ public struct Vector3
         this.z = z;
     }
 
+    public static Vector3 zero => new(0, 0, 0);
     public static Vector3 forward => new(0, 0, 1);
     public static float Distance(Vector3 a, Vector3 b) => N.Vector3.Distance(a, b);
     public static implicit operator N.Vector3(Vector3 v) => new(v.x, v.y, v.z);
